@@ -25,11 +25,9 @@ public class Bien : MonoBehaviour
 
     }
 
-    void OnTriggerEnter(Collider avColisionando)
+    void OnTriggerEnter(Collider vColisionando)
     {
-        GameObject poColisionado = avColisionando.gameObject;
-
-        if (poColisionado.name == "Capsule")
+        if (vColisionando.gameObject.name == "Capsule")
         {
             tiebien = Time.time + 0.4f;
         }
