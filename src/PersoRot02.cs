@@ -186,8 +186,7 @@ void OnTriggerEnter(Collider vColisionando)//funcion espacial que tiene unity pa
 		Muerte = true;
 		vRagdoll.gameObject.SetActive(true);	
 		vRagdoll.transform.position = transform.position;
-		Transform Agr = vRagdoll;	
-		ActiveRagdoll(transform, Agr);
+		ActiveRagdoll(transform, vRagdoll);
 		Destroy(gameObject);
 	}
 	if (vColisionando.gameObject.name == "CondE")
@@ -200,8 +199,7 @@ void OnTriggerEnter(Collider vColisionando)//funcion espacial que tiene unity pa
 			FunMuerte();
 			vRagdoll.gameObject.SetActive(true);	
 			vRagdoll.transform.position = transform.position;
-			Transform Agr = vRagdoll;	
-			ActiveRagdoll(transform, Agr);
+			ActiveRagdoll(transform, vRagdoll);
 			Destroy(gameObject);
 		} else {
 			c = 1;

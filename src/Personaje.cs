@@ -160,8 +160,7 @@ public class Personaje : MonoBehaviour {
         if (controller.velocity.z < 1 ||(tiecaida + 1 < Time.time && Caerse|| Muerte)) {
             vRagdoll.gameObject.SetActive(true);
             vRagdoll.transform.position = transform.position;
-            Transform vJaneRagdolL = vRagdoll;
-            ActiveRagdoll(this.transform, vJaneRagdolL);
+            ActiveRagdoll(this.transform, vRagdoll);
             CamaraMuerte.SetActive(true);
             Destroy(CamaraPrincipal);
             Destroy(CamaraSalto);

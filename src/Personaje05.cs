@@ -195,8 +195,7 @@ public class Personaje05 : MonoBehaviour {
                     if (IniciarMuerte < Time.time) {
                         vRagdoll.gameObject.SetActive(true);
                         vRagdoll.transform.position = transform.position;
-                        Transform vJaneRagdolL = vRagdoll;
-                        ActiveRagdoll(this.transform, vJaneRagdolL);
+                        ActiveRagdoll(this.transform, vRagdoll);
                         Muerte = true;
                         Destroy (gameObject);
                     }
