@@ -65,9 +65,7 @@ void Update()
 			{
 				for (int i = 0; i < Input.touchCount; i++)
 				{
-					Touch touch = Input.GetTouch(i);
-
-					if (touch.phase == TouchPhase.Began)
+					if (Input.GetTouch(i).phase == TouchPhase.Began)
 					{
 						n = 0;
 						a = Input.GetTouch(i).position.x;
@@ -75,8 +73,7 @@ void Update()
 					}
 					if (Input.GetTouch(i).phase == TouchPhase.Moved && n == 0)
 					{
-						Vector2 pos = Input.GetTouch(i).position;
-						if(pos.x > a + 30)
+						if(Input.GetTouch(i).position.x > a + 30)
 						{				
 							DoblarI();
 							n = 1;

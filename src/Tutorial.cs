@@ -30,8 +30,7 @@ public class Tutorial : MonoBehaviour {
 	}
 	void Update () {
 		for (int i=0; i < Input.touchCount; i++) {
-			Touch touch = Input.GetTouch (i);
-			if (touch.phase == TouchPhase.Began) {		
+			if (Input.GetTouch (i).phase == TouchPhase.Began) {		
 				n=0;
 				a = Input.GetTouch (i).position.x;
 				b= Input.GetTouch(i).position.y;
