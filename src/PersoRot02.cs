@@ -18,8 +18,8 @@ private float Jum; 									// Tiempo que el personaje aumenta la velocidad si p
 private bool doblar = true;							// Si permite doblar
 private float tieaga = 0.5f; 							// Cuanto dura el personaje acelerado
 private float s = 1f;									// Escala de velocidad
-private bool doblari;								// Si puede doblar a la derecha
-private bool doblard;								// Si puede doblar a la izquierda
+private bool doblari;								// Si puede doblar a la izquierda
+private bool doblard;								// Si puede doblar a la derecha
 
 private bool Muerte;									// Si ha muerto
 private bool bloqueo;								// Si esta bloqueado por escalera
@@ -75,12 +75,12 @@ void Update()
 					{
 						if(Input.GetTouch(i).position.x > a + 30)
 						{				
-							DoblarI();
+							DoblarD();
 							n = 1;
 						} 
 						else if (Input.GetTouch(i).position.x < a - 30)
 						{				
-							DoblarD();
+							DoblarI();
 							n = 1;								
 						} 
 					}	
@@ -91,11 +91,11 @@ void Update()
 			{
 				if (Input.GetKeyDown("a"))
 				{
-					DoblarD();	
+					DoblarI();	
 				}
 				if (Input.GetKeyDown("d"))
 				{
-					DoblarI();
+					DoblarD();
 				}
 			}
 			transform.rotation = Quaternion.Lerp (transform.rotation, Quaternion.Euler (0, RotPer, 0), Time.deltaTime * 10);	
@@ -120,8 +120,8 @@ void Update()
 
 /*** DOBLAR ***/
 
-// Gira a su derecha
-void DoblarD()
+// Gira a su izquierda
+void DoblarI()
 {
 	RotPer = RotPer - 90;
 	if (tieanim < Time.time)
@@ -131,8 +131,8 @@ void DoblarD()
 		tieanim = Time.time + 0.32f; 
 	}
 }
-// Gira a su izquierda
-void DoblarI()
+// Gira a su derecha
+void DoblarD()
 {
 	RotPer = RotPer + 90;
 	if (tieanim < Time.time)
